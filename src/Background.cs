@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder component with no behaviour.
+/// </summary>
+public class Background : MonoBehaviour
+{
+    
+}

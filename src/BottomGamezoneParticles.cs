@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class BottomGamezoneParticles : MonoBehaviour {
+    public ParticleSystem particles;
+
+    private void OnCollisionEnter2D(Collision2D collision) {
+        if (collision.gameObject != null) {
+            if (collision.gameObject.CompareTag("Cube")) {
+                var cube = collision.gameObject.GetComponent<Control>();
+
+                // Particles play only for cubes that have an active Control component.
+                if (cube != null && cube.isActiveAndEnabled) {
+                    particles.Play();
+                }
+            }
+        }
+    }
+}

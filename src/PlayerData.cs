@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Saved progress: the level build index to resume, and the score.
+/// </summary>
+[System.Serializable]
+public class PlayerData
+{
+    public int curLevel;
+    public int score;
+
+    public PlayerData(int level, int scor)
+    {
+        this.curLevel = level;
+        this.score = scor;
+    }
+}
