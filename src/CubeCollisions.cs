@@ -71,6 +71,14 @@ public class CubeCollisions : MonoBehaviour
     {
         connectChainVisual.Play();
     }
+    void OnDestroy()
+    {
+        // The group counts its destroyed cubes, and goes once all of them have reported.
+        if (parent != null)
+        {
+            parent.CallOnDestroy();
+        }
+    }
     void FixedUpdate()
     {
 

@@ -54,8 +54,6 @@ public class TetrisControl : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.F)) //button F ends the move in place
         {
             EndMove();
-
-            spawner.SpawnTetrisForm();
         }
     }
 

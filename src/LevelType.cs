@@ -1,0 +1,9 @@
+/// <summary>
+/// Goal kind of a level, chosen per Level asset and switched on by GameRules.
+/// </summary>
+public enum LevelType
+{
+    Survive,
+    SurviveAndScore,
+    Scores
+}
