@@ -187,7 +187,7 @@ public static class Scenes
         var chainFx = Obj("ChainEffect", cube).AddComponent<ParticleSystem>();
         var collisions = cube.AddComponent<CubeCollisions>();
         collisions.particle = explosion;
-        collisions.connectChainVisual = chainFx;
+        collisions.connectChainVisual = Obj("BreakEffect", cube).AddComponent<ParticleSystem>();
         collisions.hitR = Probe("ProbeRight", cube, 0.55f, 0, 0.1f, 0.5f);
         collisions.hitL = Probe("ProbeLeft", cube, -0.55f, 0, 0.1f, 0.5f);
         collisions.hitUp = Probe("ProbeUp", cube, 0, 0.55f, 0.5f, 0.1f);
