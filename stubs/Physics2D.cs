@@ -286,18 +286,18 @@ namespace UnityEngine
                 foreach (var o in solids)
                     if (!(tb is null && o.body is null) && tb != o.body && box.Overlaps(o.box, 0)) nowTriggers.Add((t, o.c));
             }
-            foreach (var (t, o) in triggers.Except(nowTriggers).ToList())
+            foreach (var (t, o) in triggers.Except(nowTriggers).OrderBy(p => p.Item1.id).ThenBy(p => p.Item2.id).ToList())
             {
                 if (!t.destroyed) Engine.Send(t.gameObject, "OnTriggerExit2D", o);
                 if (!o.destroyed) Engine.Send(o.gameObject, "OnTriggerExit2D", t);
             }
-            foreach (var (t, o) in nowTriggers)
+            foreach (var (t, o) in nowTriggers.OrderBy(p => p.Item1.id).ThenBy(p => p.Item2.id))
             {
                 string name = triggers.Contains((t, o)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
                 if (!t.destroyed) Engine.Send(t.gameObject, name, o);
                 if (!o.destroyed) Engine.Send(o.gameObject, name, t);
             }
-            foreach (var (a, b) in nowContacts)
+            foreach (var (a, b) in nowContacts.OrderBy(p => p.Item1.id).ThenBy(p => p.Item2.id))
             {
                 string name = contacts.Contains((a, b)) ? "OnCollisionStay2D" : "OnCollisionEnter2D";
                 if (!a.destroyed && !b.destroyed) Engine.Send(a.gameObject, name, new Collision2D { gameObject = b.gameObject });
