@@ -107,7 +107,7 @@ public static class Program
         foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>()) Console.WriteLine($"power {image.fillAmount:0.##}");
         foreach (var s in UnityEngine.Object.FindObjectsOfType<Slider>()) Console.WriteLine($"slider {s.name} {s.value:0.##}");
         foreach (var d in UnityEngine.Object.FindObjectsOfType<TMP_Dropdown>())
-            Console.WriteLine($"dropdown {d.name} {d.options.ElementAtOrDefault(d.value)} [{string.Join(" | ", d.options)}]");
+            Console.WriteLine($"dropdown {d.name} {d.captionText} [{string.Join(" | ", d.options)}]");
         Console.WriteLine($"screen {Screen.currentResolution.width} x {Screen.currentResolution.height} fullscreen {Screen.fullScreen}");
         foreach (var v in UnityEngine.Object.FindObjectsOfType<PostProcessVolume>()) Console.WriteLine("profile " + v.profile.name);
         foreach (var p in UnityEngine.Object.FindObjectsOfType<Paralax>()) Console.WriteLine($"background x {p.transform.position.x:0.##}");

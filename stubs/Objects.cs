@@ -6,6 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
+#pragma warning disable CS0660, CS0661 // Equals stays by reference, which the engine's own tables need.
     public class Object
     {
         public string name { get; set; }
@@ -19,8 +20,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object o) => o is Object other ? this == other : o is null && destroyed;
-        public override int GetHashCode() => base.GetHashCode();
 
         public static GameObject Instantiate(GameObject original) => Engine.Clone(original, null, null);
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
