@@ -100,10 +100,8 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
         public new string name { get => owner.name; set => owner.name = value; }
-        public string tag => owner.tag;
         public T GetComponent<T>() where T : class => owner.GetComponent<T>();
         public T GetComponentInParent<T>() where T : class => owner.GetComponentInParent<T>();
-        public T[] GetComponentsInChildren<T>() where T : class => owner.GetComponentsInChildren<T>();
     }
 
     public class Behaviour : Component

@@ -205,8 +205,7 @@ namespace UnityEngine
 
             // Push-out, lowest groups first, so a pile settles from the bottom.
             var all = Colliders().Where(c => c.isActiveAndEnabled).ToList();
-            Box BoxOf(Collider2D c) => c.Bounds();
-            var solids = all.Where(c => !c.isTrigger).Select(c => new Shape { c = c, body = c.Body, box = BoxOf(c) }).ToList();
+            var solids = all.Where(c => !c.isTrigger).Select(c => new Shape { c = c, body = c.Body, box = c.Bounds() }).ToList();
             var touched = new HashSet<int>();
             var order = groups.Select((g, i) => i).OrderBy(i => groups[i].Min(b => b.transform.position.y)).ToList();
             var rank = new int[groups.Count];
@@ -247,7 +246,7 @@ namespace UnityEngine
                                 if (Math.Abs(delta) > 0.01f)
                                 {
                                     Turn(groups[gi], delta);
-                                    foreach (var m in mine) m.box = BoxOf(m.c);
+                                    foreach (var m in mine) m.box = m.c.Bounds();
                                 }
                             }
                             moved = true;
@@ -268,7 +267,7 @@ namespace UnityEngine
             }
 
             // Contacts and triggers, with their messages to both sides.
-            foreach (var s in solids) s.box = BoxOf(s.c);
+            foreach (var s in solids) s.box = s.c.Bounds();
             var nowContacts = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < solids.Count; i++)
                 for (int k = i + 1; k < solids.Count; k++)
