@@ -1,5 +1,5 @@
 // Stand-in for the engine's UI and text components: nothing is drawn; each keeps its state, and a
-// changed slider or dropdown value calls its listeners.
+// changed slider or dropdown value calls its listeners, and a dropdown first refreshes its caption.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -54,7 +54,7 @@ namespace TMPro
         public int value
         {
             get => current;
-            set { if (current == value) return; current = value; onValueChanged.Invoke(value); }
+            set { if (current == value) return; current = value; RefreshShownValue(); onValueChanged.Invoke(value); }
         }
 
         public void ClearOptions() => options.Clear();

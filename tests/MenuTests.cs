@@ -71,6 +71,7 @@ public class MenuTests
         s.Do("click Options.SetResoliution 0", "click Options.SetFullscreen false", "click Options.Apply");
         Assert.Contains("\"musicVol\":0.8,\"effectVol\":0.5", s.Read("settings.ax"));
         Assert.Contains("screen 1280 x 720 fullscreen False", s.Show());
+        Assert.Contains("dropdown Resolution 1280 x 720 60 hz ", s.Show());
         s.Do("click Options.SetMusicVolume 0.4", "click Options.Apply");
         Assert.Contains("\"musicVol\":0.4,\"effectVol\":0.5", s.Read("settings.ax"));
         Assert.Contains("[audio] 1 volume 0.4", s.Do("click StartGame.NewGame", "wait 2"));
