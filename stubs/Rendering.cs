@@ -1,8 +1,7 @@
-// Stand-in for the engine's renderer: nothing is drawn. Renderers, materials, animators and
+// Stand-in for the engine's renderer: nothing is drawn or animated. Renderers, materials and
 // particle systems keep the state they are given; the camera tells a rendered object when it
 // leaves its orthographic view.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -36,8 +35,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        readonly Vector3[] positions = new Vector3[2];
-        public void SetPosition(int index, Vector3 position) => positions[index] = position;
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public class Camera : Behaviour
@@ -64,12 +62,11 @@ namespace UnityEngine
         }
     }
 
+    // No animation plays.
     public class Animator : Behaviour
     {
-        internal string state;
-        internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void Play(string stateName) => state = stateName;
-        public void SetBool(string name, bool value) => bools[name] = value;
+        public void Play(string stateName) { }
+        public void SetBool(string name, bool value) { }
     }
 
     public class ParticleSystem : Component
