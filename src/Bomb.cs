@@ -9,10 +9,12 @@ public class Bomb : MonoBehaviour
 {
     public float radius = 1f;
     public GameObject particle;
+    bool exploding = false;
 
     void OnCollisionEnter2D(Collision2D collision)
     {
-        if (collision.gameObject.tag == "Cube")
+        // Only the first touch starts the explosion; later touches before removal do nothing.
+        if (collision.gameObject.tag == "Cube" && !exploding)
         {
             StartDestroyProcess();
         }
@@ -20,6 +22,7 @@ public class Bomb : MonoBehaviour
 
     private void StartDestroyProcess()
     {
+        exploding = true;
         Destroy(gameObject, GameRules.instance.timeToDestroy);
         // Explosion runs 0.1 s before the bomb object is removed, so the coroutine still runs.
         StartCoroutine(ExecuteAfterTime(GameRules.instance.timeToDestroy - 0.1f));
@@ -55,9 +58,8 @@ public class Bomb : MonoBehaviour
                 Rigidbody2D script = cube.gameObject.GetComponent<Rigidbody2D>();
                 if (script != null)
                 {
-                    // Force is the bomb's world position times 2, so direction follows position,
-                    // not cube offset.
-                    script.AddForce(transform.position * 2f, ForceMode2D.Impulse);
+                    // Each cube is pushed away from the bomb, by twice its offset from it.
+                    script.AddForce((cube.transform.position - transform.position) * 2f, ForceMode2D.Impulse);
                 }
             }
         }

@@ -182,15 +182,15 @@ public class CubeCollisions : MonoBehaviour
     GameObject HitCheck(Collider2D hit, out bool isTouching)
     {
         GameObject neigbor=null;
-        // Only the first of up to five overlaps is examined; others are ignored.
+        // Up to five overlaps are examined; the first same-coloured one is the neighbour.
         Collider2D[] contactResult = new Collider2D[5];
         int n = hit.OverlapCollider(filter, contactResult);
         
         
-        if (n >= 1)
+        for (int i = 0; i < n; i++)
         {
             
-            neigbor = contactResult[0].gameObject;
+            neigbor = contactResult[i].gameObject;
             // Every collider on the Cube layer must carry CubeCollisions or this throws.
             int neigborColor = neigbor.GetComponent<CubeCollisions>().GetColor();
             

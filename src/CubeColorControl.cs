@@ -62,6 +62,11 @@ public class CubeColorControl : MonoBehaviour
     {
         for (int i = 0; i < cubesN; i++)
         {
+            // A destroyed cube is skipped, so the joints of the others are still turned off.
+            if (cubes[i] == null)
+            {
+                continue;
+            }
             var joint=cubes[i].gameObject.GetComponent<FixedJoint2D>();
             if (joint != null)
             {

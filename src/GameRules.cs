@@ -217,8 +217,7 @@ public class GameRules : MonoBehaviour
    
     void HighScore()
     {
-        // Read with currentLevel but saved with the scene build index; the two must agree for the
-        // comparison to hold.
+        // Read and saved under the level number, which need not be the scene's build index.
         int oldHigh = ProgressSystem.LoadLevelHighScore(currentLevel);
         int newHigh = ScoreSystem.instance.GetBigScore();
         oldHighScore.SetText(oldHigh.ToString());
@@ -227,7 +226,7 @@ public class GameRules : MonoBehaviour
         {
             newHighScore.SetActive(true);
        
-            ProgressSystem.SaveHighScore(SceneManager.GetActiveScene().buildIndex, ScoreSystem.instance.GetBigScore());
+            ProgressSystem.SaveHighScore(currentLevel, ScoreSystem.instance.GetBigScore());
         }
       
     }

@@ -71,8 +71,12 @@ public class PowerManager : MonoBehaviour
             BackToNormal();
             powerWasUsed = false;
         }
+    }
 
-        // Needs an exactly full meter; AddTetrumPowerPoints clamps to 1 so this is reachable.
+    void Update()
+    {
+        // Read every frame, since a one-frame key press can fall between fixed steps. Needs an
+        // exactly full meter; AddTetrumPowerPoints clamps to 1 so this is reachable.
         if (Input.GetKeyDown(KeyCode.LeftShift) && tetrisPower == 1f)
         {
             TetrisModeManager.instance.StartTetrisMode();

@@ -127,6 +127,7 @@ public class ScoreSystem : MonoBehaviour
 
     private void ShowBonus(int value, string name)
     {
+        bonus.SetText("+" + value);
         bonusName.SetText(name);
         bonusName.GetComponent<Animator>().Play("BonusName");
     }

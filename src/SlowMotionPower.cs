@@ -64,8 +64,8 @@ public class SlowMotionPower : MonoBehaviour
                 Rigidbody2D script = cube.gameObject.GetComponent<Rigidbody2D>();
                 if (script != null)
                 {
-                    // Push is the cube's position divided by 2, not a direction away from it.
-                    script.AddForce(transform.position / 2f, ForceMode2D.Impulse);
+                    // Each cube is pushed away from this one, by half its offset from it.
+                    script.AddForce((cube.transform.position - transform.position) / 2f, ForceMode2D.Impulse);
                 }
             }
         }

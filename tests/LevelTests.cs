@@ -75,6 +75,21 @@ public class LevelTests
     }
 
     [Fact]
+    public void L4_AProbeOverTwoCubesStillFindsItsSameColouredNeighbour()
+    {
+        using var s = Session.AtLevel(1, 1);
+        var line = Object.Instantiate(Spawn.instance.forms[0], new Vector3(31, 5, 0), Quaternion.identity).GetComponent<CubeColorControl>();
+        var corner = Object.Instantiate(Spawn.instance.forms[1], new Vector3(33, 4.4f, 0), Quaternion.identity).GetComponent<CubeColorControl>();
+        s.Do("wait 0.02");
+        // The right probe of the line's last cube overlaps a blue cube first, then a red one.
+        var cubes = line.cubes.Concat(corner.cubes).Select(c => c.GetComponent<CubeCollisions>()).ToArray();
+        int[] colours = { 1, 0, 0, 1, 0, 2 };
+        for (int i = 0; i < cubes.Length; i++) cubes[i].SetColor(colours[i]);
+        s.Do("wait 0.1");
+        Assert.True(cubes[2].GetDestroyTrigger());
+    }
+
+    [Fact]
     public void L5_TKeyAddsComboAndPowerAndTheComboEndsWithItsBonus()
     {
         using var s = Session.AtLevel(2, 1);
@@ -140,6 +155,17 @@ public class LevelTests
         Assert.DoesNotContain("text NewHighScore", s.Show());
         Assert.Contains("text OldHighScore: 9999", s.Show());
         Assert.Equal("9999", s.Read("1levelHighScore.ax"));
+    }
+
+    [Fact]
+    public void L6_TheHighScoreIsSavedUnderThePlayedLevel()
+    {
+        using var s = Session.AtLevel(1, 1);
+        s.Do("click PauseMenu.MainMenuAfterWin", "click PauseMenu.RestartScene", "wait 0.1");
+        Assert.Contains("text Level: Lv 1-2", s.Show());
+        Assert.True(s.WaitFor(() => s.Log.Contains("Level completed"), 35));
+        Assert.Equal(ScoreSystem.instance.GetBigScore().ToString(), s.Read("2levelHighScore.ax"));
+        Assert.False(File.Exists(Path.Combine(s.data, "1levelHighScore.ax")));
     }
 
     [Fact]
@@ -243,6 +269,18 @@ public class LevelTests
         Assert.Contains(Session.All<OffScreenDestroyer>(), o => o.color == 5);
         s.Do("wait 1");
         Assert.Equal(score + 1, ScoreSystem.instance.GetScore());
+    }
+
+    [Fact]
+    public void L14_ABombTouchingTwoCubesExplodesOnceAndPushesThemAway()
+    {
+        using var s = Session.AtLevel(1, 1);
+        var left = Object.Instantiate(Spawn.instance.forms[5], new Vector3(30.05f, 5, 0), Quaternion.identity).GetComponent<Rigidbody2D>();
+        var right = Object.Instantiate(Spawn.instance.forms[5], new Vector3(31.95f, 5, 0), Quaternion.identity).GetComponent<Rigidbody2D>();
+        Object.Instantiate(Spawn.instance.forms[4], new Vector3(31, 5, 0), Quaternion.identity);
+        Assert.True(s.WaitFor(() => Session.All<OffScreenDestroyer>().Any(o => o.color == 5), 2));
+        Assert.Single(Session.All<OffScreenDestroyer>(), o => o.color == 5);
+        Assert.True(left.velocity.x < 0 && right.velocity.x > 0);
     }
 
     [Fact]
