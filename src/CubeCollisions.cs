@@ -215,9 +215,9 @@ public class CubeCollisions : MonoBehaviour
     private IEnumerator ExecuteAfterTime(float time)
     {
         yield return new WaitForSeconds(time);
-        // Order matters: spawn delay, sound, particles, then score all run before the object is
-        // gone.
-        Spawn.instance.DelaySpawn();
+        // Order matters: spawn delay cleared, sound, particles, then score all run before the
+        // object is gone.
+        Spawn.instance.ClearSpawnDelay();
         PlaySound();
         ParticleEffect();
         

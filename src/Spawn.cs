@@ -10,7 +10,7 @@ public class Spawn : MonoBehaviour
     public GameObject[] forms;
 
     private float time, shortDelay = 0.5f;
-    GameObject prevInstantiate;
+    GameObject waitingForm;
     GameObject controllingNow;
     public Transform preSpawnPosition;
 
@@ -34,7 +34,7 @@ public class Spawn : MonoBehaviour
         if (!firstSpawn)
         {
             time = 0;
-            prevInstantiate = PreSpawn();
+            waitingForm = PreSpawn();
             earlySpawn = true;
         }
     }
@@ -42,7 +42,7 @@ public class Spawn : MonoBehaviour
     void Start()
     {
         time = 0;
-        prevInstantiate = PreSpawn();
+        waitingForm = PreSpawn();
         firstSpawn = false;
     }
 
@@ -120,38 +120,38 @@ public class Spawn : MonoBehaviour
         if (controllingNow != null)
         {
             CubeColorControl script = controllingNow.GetComponent<CubeColorControl>();
-            Control tetrisScript = controllingNow.GetComponent<Control>();
+            Control control = controllingNow.GetComponent<Control>();
 
             if (script != null)
             {
                 script.TurnOffControlScriptForCubes();
             }
-            else if (tetrisScript != null)
+            else if (control != null)
             {
-                tetrisScript.enabled = false;
+                control.enabled = false;
             }
         }
 
 
-        if (prevInstantiate != null)
+        if (waitingForm != null)
         {
             // The preview form moves to the spawner's position and becomes the controlled piece.
-            prevInstantiate.transform.position = transform.position;
+            waitingForm.transform.position = transform.position;
 
-            CubeColorControl script = prevInstantiate.GetComponent<CubeColorControl>();
-            Control tetrisScript = prevInstantiate.GetComponent<Control>();
+            CubeColorControl script = waitingForm.GetComponent<CubeColorControl>();
+            Control control = waitingForm.GetComponent<Control>();
 
             if (script != null)
             {
                 script.TurnOnControlScriptForCubes();
             }
-            else if (tetrisScript != null)
+            else if (control != null)
             {
-                tetrisScript.enabled = true;
+                control.enabled = true;
             }
-            controllingNow = prevInstantiate;
+            controllingNow = waitingForm;
         }
-        prevInstantiate = PreSpawn();
+        waitingForm = PreSpawn();
     }
 
     private GameObject PreSpawn()
@@ -165,15 +165,14 @@ public class Spawn : MonoBehaviour
         time = 0;
     }
 
-    public void DelaySpawn()
+    public void ClearSpawnDelay()
     {
-        // Despite the name this clears the block, allowing spawns again.
         delaySpawn = false;
     }
 
     public void DestroyLatestCubes()
     {
-        Destroy(prevInstantiate);
+        Destroy(waitingForm);
         Destroy(controllingNow);
     }
 

@@ -7,13 +7,13 @@ using UnityEngine;
 public class SpawnTetris : MonoBehaviour {
     public GameObject[] forms; //array of all gameObjects we can spawn
     GameObject firstForm;
-    GameObject prevInstantiate;
+    GameObject waitingForm;
     GameObject controllingNow;
 
     public Transform preSpawnPosition;
 
     private void Start() {
-        prevInstantiate = PreSpawn(); //spawn 1 object in advance
+        waitingForm = PreSpawn(); //spawn 1 object in advance
     }
 
     //first spawn or next spawn
@@ -49,21 +49,21 @@ public class SpawnTetris : MonoBehaviour {
 
     //actually spawn form (instead of preSpawned)
     void SpawnForm() {
-        if (prevInstantiate != null) {
-            prevInstantiate.transform.position = transform.position;
+        if (waitingForm != null) {
+            waitingForm.transform.position = transform.position;
 
-            TetrisControl temp = prevInstantiate.GetComponent<TetrisControl>();
+            TetrisControl tetrisControl = waitingForm.GetComponent<TetrisControl>();
 
-            if (temp != null) {
-                temp.enabled = true; //enabling movement
+            if (tetrisControl != null) {
+                tetrisControl.enabled = true; //enabling movement
             }
 
             //update
-            controllingNow = prevInstantiate;
+            controllingNow = waitingForm;
         }
 
         //spawning another form and saving them for next spawn
-        prevInstantiate = PreSpawn();
+        waitingForm = PreSpawn();
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ public class SpawnTetris : MonoBehaviour {
     }
 
     void Cleanup() {
-        Destroy(prevInstantiate);
+        Destroy(waitingForm);
         Destroy(controllingNow);
     }
 }
