@@ -20,16 +20,16 @@ public class ColumnGenerator : MonoBehaviour {
         Vector3 pos = new Vector3(0, 0, 0);
         positionY = pos.y;
 
-        var temp = Instantiate(row);
-        temp.transform.parent = transform;
-        temp.transform.localPosition = pos;
+        var firstRow = Instantiate(row);
+        firstRow.transform.parent = transform;
+        firstRow.transform.localPosition = pos;
 
         for (int i = 1; i < GameRules.instance.boundHeight; i++) {
             var obj = Instantiate(row);
             pos.y = positionY + 1;
             positionY = pos.y;
             obj.transform.parent = transform;
-            obj.transform.transform.localPosition = pos;
+            obj.transform.localPosition = pos;
         }
     }
 }

@@ -15,7 +15,7 @@ public class TetrisModeManager : MonoBehaviour {
     public List<int> fullLines; //line that can be destroyed
     int bound, height; //right bound and top height
 
-    GameRules backToNormalMode; //stop-start Spawn
+    GameRules gameRules; //stop-start Spawn
     public GameObject gridManager;
     GameObject gridManagerInstance;
     GameObject tetrisSpawnInstance;
@@ -29,7 +29,7 @@ public class TetrisModeManager : MonoBehaviour {
     public GameObject comboGO;
     TextMeshProUGUI comboText;
 
-    Animator camera; //ohter visual
+    Animator cameraAnim; //ohter visual
 
     private void Awake() {
         if (instance != null) {
@@ -48,11 +48,11 @@ public class TetrisModeManager : MonoBehaviour {
         bound = GameRules.instance.boundRow;
         height = GameRules.instance.boundHeight;
 
-        backToNormalMode = FindObjectOfType<GameRules>(); //find general manager called GameRules
+        gameRules = FindObjectOfType<GameRules>(); //find general manager called GameRules
 
         comboText = comboGO.GetComponent<TextMeshProUGUI>();
 
-        camera = FindObjectOfType<Camera>().GetComponent<Animator>();
+        cameraAnim = FindObjectOfType<Camera>().GetComponent<Animator>();
     }
 
     public void StartTetrisMode() {
@@ -64,8 +64,8 @@ public class TetrisModeManager : MonoBehaviour {
             PostProcessingManager.instance.EnableTetrisMode(); //update visual to "special mode" to know player entered mode
 
             //make sure we stop Gamezone generating in order to not have cubes above out tetris grid
-            backToNormalMode.GetComponent<Spawn>().DestroyLatestCubes();
-            backToNormalMode.GetComponent<Spawn>().enabled = false;
+            gameRules.GetComponent<Spawn>().DestroyLatestCubes();
+            gameRules.GetComponent<Spawn>().enabled = false;
 
             tetrisSpawnInstance = Instantiate(tetrisSpawn); //spawn tetrisSpawn gO
             gridManagerInstance = Instantiate(gridManager); //spawn gridManager gO
@@ -99,7 +99,7 @@ public class TetrisModeManager : MonoBehaviour {
         comboText.SetText(combo + "X");
 
         comboText.GetComponent<Animator>().Play("Combo");
-        camera.Play("ComboCamera");
+        cameraAnim.Play("ComboCamera");
     }
 
     void NoComboText() {
@@ -146,9 +146,9 @@ public class TetrisModeManager : MonoBehaviour {
     }
 
     //check for filled line
-    bool CheckLine(int column) {
+    bool CheckLine(int row) {
         for (int i = 0; i < bound; i++) {
-            if (grid[column, i] == null) {
+            if (grid[row, i] == null) {
                 return false;
             }
         }
@@ -180,7 +180,7 @@ public class TetrisModeManager : MonoBehaviour {
         PostProcessingManager.instance.BackToNormal();
 
         //turn Spawn on
-        backToNormalMode.GetComponent<Spawn>().enabled = true;
+        gameRules.GetComponent<Spawn>().enabled = true;
 
         running = false; //mode disabled
 
