@@ -16,20 +16,20 @@ public class CubeCollisions : MonoBehaviour
     private bool chainTrigger = false;
     private bool stickMode;
     private float time = 0f;
-    GameObject prevRight;
-    GameObject prevLeft;
-    GameObject prevUp;
-    GameObject prevDown;
+    GameObject rightNeighbor;
+    GameObject leftNeighbor;
+    GameObject upNeighbor;
+    GameObject downNeighbor;
     public Collider2D hitR = null;
     public Collider2D hitL = null;
     public Collider2D hitUp = null;
     public Collider2D hitDown = null;
     ContactFilter2D filter;
     ContactFilter2D crushFilter;
-    bool lCount;
-    bool rCount;
-    bool upCount;
-    bool downCount;
+    bool leftTouching;
+    bool rightTouching;
+    bool upTouching;
+    bool downTouching;
     CubeColorControl parent;
     Animator anim;
     public GameObject particle;
@@ -92,10 +92,10 @@ public class CubeCollisions : MonoBehaviour
         // In stick mode matching is skipped entirely and cubes are never marked here.
         if (!stickMode)
         {
-            prevRight = HitCheck(hitR, out rCount);
-            prevLeft = HitCheck(hitL, out lCount);
-            prevUp = HitCheck(hitUp, out upCount);
-            prevDown = HitCheck(hitDown, out downCount);
+            rightNeighbor = HitCheck(hitR, out rightTouching);
+            leftNeighbor = HitCheck(hitL, out leftTouching);
+            upNeighbor = HitCheck(hitUp, out upTouching);
+            downNeighbor = HitCheck(hitDown, out downTouching);
 
 
             CheckForMatch();
@@ -124,54 +124,54 @@ public class CubeCollisions : MonoBehaviour
     {
         // Two distinct matching neighbours are needed; one neighbour on two sides is not a match
         // of three.
-        if ((lCount) && (upCount) && (prevLeft != prevUp))
+        if ((leftTouching) && (upTouching) && (leftNeighbor != upNeighbor))
         {
      
             destroyTrigger = true;
-            // The prev references are non-null here because the flags are only true when HitCheck
-            // returned a neighbour.
-            prevLeft.GetComponent<CubeCollisions>().SetOnDestroy();
-            prevUp.GetComponent<CubeCollisions>().SetOnDestroy();
+            // The neighbour references are non-null here because the flags are only true when
+            // HitCheck returned a neighbour.
+            leftNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
+            upNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
         }
 
-        if ((lCount) && (rCount) && (prevLeft != prevRight))
+        if ((leftTouching) && (rightTouching) && (leftNeighbor != rightNeighbor))
         {
       
             destroyTrigger = true;
-            prevLeft.GetComponent<CubeCollisions>().SetOnDestroy();
-            prevRight.GetComponent<CubeCollisions>().SetOnDestroy();
+            leftNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
+            rightNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
         }
 
-        if ((lCount) && (downCount) && (prevLeft != prevDown))
+        if ((leftTouching) && (downTouching) && (leftNeighbor != downNeighbor))
         {
     
             destroyTrigger = true;
-            prevLeft.GetComponent<CubeCollisions>().SetOnDestroy();
-            prevDown.GetComponent<CubeCollisions>().SetOnDestroy();
+            leftNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
+            downNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
         }
 
-        if ((upCount) && (rCount) && (prevUp != prevRight))
+        if ((upTouching) && (rightTouching) && (upNeighbor != rightNeighbor))
         {
       
             destroyTrigger = true;
-            prevUp.GetComponent<CubeCollisions>().SetOnDestroy();
-            prevRight.GetComponent<CubeCollisions>().SetOnDestroy();
+            upNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
+            rightNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
         }
 
-        if ((upCount) && (downCount) && (prevUp != prevDown))
+        if ((upTouching) && (downTouching) && (upNeighbor != downNeighbor))
         {
     
             destroyTrigger = true;
-            prevUp.GetComponent<CubeCollisions>().SetOnDestroy();
-            prevDown.GetComponent<CubeCollisions>().SetOnDestroy();
+            upNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
+            downNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
         }
 
-        if ((rCount) && (downCount) && (prevRight != prevDown))
+        if ((rightTouching) && (downTouching) && (rightNeighbor != downNeighbor))
         {
     
             destroyTrigger = true;
-            prevDown.GetComponent<CubeCollisions>().SetOnDestroy();
-            prevRight.GetComponent<CubeCollisions>().SetOnDestroy();
+            downNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
+            rightNeighbor.GetComponent<CubeCollisions>().SetOnDestroy();
         }
 
     }
@@ -181,7 +181,7 @@ public class CubeCollisions : MonoBehaviour
 
     GameObject HitCheck(Collider2D hit, out bool isTouching)
     {
-        GameObject neigbor=null;
+        GameObject neighbor=null;
         // Up to five overlaps are examined; the first same-coloured one is the neighbour.
         Collider2D[] contactResult = new Collider2D[5];
         int n = hit.OverlapCollider(filter, contactResult);
@@ -190,27 +190,27 @@ public class CubeCollisions : MonoBehaviour
         for (int i = 0; i < n; i++)
         {
             
-            neigbor = contactResult[i].gameObject;
+            neighbor = contactResult[i].gameObject;
             // Every collider on the Cube layer must carry CubeCollisions or this throws.
-            int neigborColor = neigbor.GetComponent<CubeCollisions>().GetColor();
+            int neighborColor = neighbor.GetComponent<CubeCollisions>().GetColor();
             
-            if ((color == neigborColor) && (gameObject != neigbor))
+            if ((color == neighborColor) && (gameObject != neighbor))
             {
                 // An already-marked cube spreads the mark to matching neighbours, chaining the
                 // destruction.
                 if (destroyTrigger)
                 {
              
-                    neigbor.GetComponent<CubeCollisions>().SetOnDestroy();
+                    neighbor.GetComponent<CubeCollisions>().SetOnDestroy();
                 }
                 isTouching = true;
 
-                return neigbor;
+                return neighbor;
             }
         }
         isTouching = false;
         // May return a non-matching neighbour with isTouching false; callers must check the flag.
-        return neigbor;
+        return neighbor;
     }
     private IEnumerator ExecuteAfterTime(float time)
     {
