@@ -50,16 +50,16 @@ public class Bomb : MonoBehaviour
         }
 
         // The push covers twice the radius.
-        Collider2D[] cubes2 = Physics2D.OverlapCircleAll(transform.position, radius * 2f);
-        foreach (Collider2D cube in cubes2)
+        Collider2D[] pushedCubes = Physics2D.OverlapCircleAll(transform.position, radius * 2f);
+        foreach (Collider2D cube in pushedCubes)
         {
             if (cube.gameObject.tag == "Cube")
             {
-                Rigidbody2D script = cube.gameObject.GetComponent<Rigidbody2D>();
-                if (script != null)
+                Rigidbody2D body = cube.gameObject.GetComponent<Rigidbody2D>();
+                if (body != null)
                 {
                     // Each cube is pushed away from the bomb, by twice its offset from it.
-                    script.AddForce((cube.transform.position - transform.position) * 2f, ForceMode2D.Impulse);
+                    body.AddForce((cube.transform.position - transform.position) * 2f, ForceMode2D.Impulse);
                 }
             }
         }

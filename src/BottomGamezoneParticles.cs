@@ -6,10 +6,10 @@ public class BottomGamezoneParticles : MonoBehaviour {
     private void OnCollisionEnter2D(Collision2D collision) {
         if (collision.gameObject != null) {
             if (collision.gameObject.CompareTag("Cube")) {
-                var cube = collision.gameObject.GetComponent<Control>();
+                var control = collision.gameObject.GetComponent<Control>();
 
                 // Particles play only for cubes that have an active Control component.
-                if (cube != null && cube.isActiveAndEnabled) {
+                if (control != null && control.isActiveAndEnabled) {
                     particles.Play();
                 }
             }

@@ -7,13 +7,13 @@ using UnityEngine;
 public class Control : MonoBehaviour
 {
     private float controlSpeed;
-    private float angluar = 0.2f;
+    private float drag = 0.2f;
     private float powerSpeedDown;
     private float gravity = 1f;
     private float rotateSpeed;
     Rigidbody2D rb;
     private float horizontalMove;
-    private float y;
+    private float verticalMove;
 
     // Start is called before the first frame update
     void Start()
@@ -21,8 +21,8 @@ public class Control : MonoBehaviour
         rb = gameObject.GetComponent<Rigidbody2D>();
         rb.gravityScale = gravity;
         // The same value is used for both linear and angular drag.
-        rb.angularDrag = angluar;
-        rb.drag = angluar;
+        rb.angularDrag = drag;
+        rb.drag = drag;
         controlSpeed = GameRules.instance.controlSpeed;
         rotateSpeed = GameRules.instance.rotateSpeed;
         powerSpeedDown = GameRules.instance.powerSpeedDown;
@@ -34,7 +34,7 @@ public class Control : MonoBehaviour
         // Input is read in Update and applied in FixedUpdate so physics forces use the frame's
         // latest input.
         horizontalMove = Input.GetAxisRaw("Horizontal");
-        y = Input.GetAxisRaw("Vertical");
+        verticalMove = Input.GetAxisRaw("Vertical");
 
         if (Input.GetKeyDown(KeyCode.E))
         {
@@ -44,7 +44,7 @@ public class Control : MonoBehaviour
     }
     private void FixedUpdate()
     {
-        Move(horizontalMove,y);
+        Move(horizontalMove,verticalMove);
        
         Spin();
         

@@ -30,19 +30,19 @@ public class CubeColorControl : MonoBehaviour
         for (int i = 0; i < cubesN; i++)
         {
 
-            int rng = UnityEngine.Random.Range(0, colorNumber);
+            int colorIndex = UnityEngine.Random.Range(0, colorNumber);
             // No colour is normally used by more than two cubes of the group; a full pick is
             // replaced.
-            if (usedColors[rng] >= 2)
+            if (usedColors[colorIndex] >= 2)
             {
-                rng = ColorGenerator();
+                colorIndex = ColorGenerator();
             }
-            Color color = colorList.colors[rng];
+            Color color = colorList.colors[colorIndex];
 
             cubes[i].GetComponent<MeshRenderer>().material.color = color;
-            cubes[i].GetComponent<CubeCollisions>().SetColor(rng);
+            cubes[i].GetComponent<CubeCollisions>().SetColor(colorIndex);
             // The index, not the Color, is what CubeCollisions compares for matches.
-            usedColors[rng]++;
+            usedColors[colorIndex]++;
         }
     }
     

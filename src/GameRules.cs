@@ -118,13 +118,13 @@ public class GameRules : MonoBehaviour
         // A level past the end of the list leaves rules at their defaults.
         if (levels.Count - 1 >= level)
         {
-            Level currentLevel = levels[level];
-            SetLevelRules(currentLevel);
+            Level levelAsset = levels[level];
+            SetLevelRules(levelAsset);
 
-            switch (currentLevel.levelType) {
+            switch (levelAsset.levelType) {
                 case LevelType.Survive:
                     Debug.Log("Level mode " + LevelType.Survive);
-                    SurviveMode(currentLevel.time);
+                    SurviveMode(levelAsset.time);
                     break;
 
           
@@ -137,7 +137,7 @@ public class GameRules : MonoBehaviour
            
                 case LevelType.Scores:
                     Debug.Log("Level mode " + LevelType.Scores);
-                    ScoresMode(currentLevel.score);
+                    ScoresMode(levelAsset.score);
                     break;
                 default:
                     Debug.Log("very wrong"); break;

@@ -56,16 +56,16 @@ public class SlowMotionPower : MonoBehaviour
 
     private void AddForce()
     {
-        Collider2D[] cubes2 = Physics2D.OverlapCircleAll(transform.position, radius * 2f);
-        foreach (Collider2D cube in cubes2)
+        Collider2D[] cubes = Physics2D.OverlapCircleAll(transform.position, radius * 2f);
+        foreach (Collider2D cube in cubes)
         {
             if (cube.gameObject.tag == "Cube")
             {
-                Rigidbody2D script = cube.gameObject.GetComponent<Rigidbody2D>();
-                if (script != null)
+                Rigidbody2D body = cube.gameObject.GetComponent<Rigidbody2D>();
+                if (body != null)
                 {
                     // Each cube is pushed away from this one, by half its offset from it.
-                    script.AddForce((cube.transform.position - transform.position) / 2f, ForceMode2D.Impulse);
+                    body.AddForce((cube.transform.position - transform.position) / 2f, ForceMode2D.Impulse);
                 }
             }
         }

@@ -79,10 +79,10 @@ public class Stick : MonoBehaviour {
     //function to desotry whole chain
     private void Detonate() {
         for (int i = 0; i < chain.Count; i++) {
-            GameObject temp = chain[i].gameObject;
-            if (temp != null) {
-                if (temp != this) {
-                    temp.GetComponent<CubeCollisions>().SetOnDestroy();
+            GameObject chained = chain[i].gameObject;
+            if (chained != null) {
+                if (chained != this) {
+                    chained.GetComponent<CubeCollisions>().SetOnDestroy();
                 }
             }
         }
@@ -116,14 +116,14 @@ public class Stick : MonoBehaviour {
 
     private void ShareChainArray(GameObject cube) {
         // The other cube's Start must already have run, so that its chain list exists.
-        List<GameObject> temp = cube.GetComponent<Stick>().chain;
+        List<GameObject> otherChain = cube.GetComponent<Stick>().chain;
 
         //getting chain from cube we have collision with and adding to local chain
-        for (int i = 0; i < temp.Count; i++) {
+        for (int i = 0; i < otherChain.Count; i++) {
             //we check chain because it can contain own cube that were addded right before this script,
             //that means we need to skip it 
-            if (!chain.Contains(temp[i].gameObject)) {
-                chain.Add(temp[i].gameObject);
+            if (!chain.Contains(otherChain[i].gameObject)) {
+                chain.Add(otherChain[i].gameObject);
             }
         }
 
