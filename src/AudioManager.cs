@@ -169,10 +169,10 @@ public class AudioManager : MonoBehaviour
             s.source.Play();
         }
     }
-    public void Pitch(string name, float pit)
+    public void Pitch(string name, float pitch)
     {
         Sound s = Array.Find(sounds, sound => sound.name == name);
-        s.source.pitch = pit;
+        s.source.pitch = pitch;
 
     }
     public void Volume(string name, float vol)

@@ -64,9 +64,9 @@ public class PauseMenu : MonoBehaviour
     /// <summary>
     /// True freezes time without showing the panel; false restores time and hides the panel.
     /// </summary>
-    public void GamePause(bool jung)
+    public void GamePause(bool pause)
     {
-        if (jung)
+        if (pause)
         {
             GameIsPaused = true;
             Time.timeScale = 0f;

@@ -9,9 +9,9 @@ public class PlayerData
     public int curLevel;
     public int score;
 
-    public PlayerData(int level, int scor)
+    public PlayerData(int level, int score)
     {
         this.curLevel = level;
-        this.score = scor;
+        this.score = score;
     }
 }

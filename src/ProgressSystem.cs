@@ -17,11 +17,11 @@ public static class ProgressSystem
             File.WriteAllText(path, score.ToString());
         }
     }
-    public static void Save(int LevelData, int score) {
+    public static void Save(int level, int score) {
         
         string path = Application.persistentDataPath + "/player.ax";
 
-        PlayerData data = new PlayerData(LevelData, score);
+        PlayerData data = new PlayerData(level, score);
 
         File.WriteAllText(path, JsonUtility.ToJson(data));
     }
