@@ -41,9 +41,7 @@ public static class ProgressSystem
         string path = Application.persistentDataPath + "/player.ax";
         if (File.Exists(path))
         {
-            PlayerData data = JsonUtility.FromJson<PlayerData>(File.ReadAllText(path));
-
-            return data;
+            return JsonUtility.FromJson<PlayerData>(File.ReadAllText(path));
         }
         else
         {

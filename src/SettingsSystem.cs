@@ -10,9 +10,7 @@ public static class SettingsSystem
     {
         string path = Application.persistentDataPath + "/settings.ax";
 
-        Setting set = new Setting(setting.effectVol, setting.musicVol);
-
-        File.WriteAllText(path, JsonUtility.ToJson(set));
+        File.WriteAllText(path, JsonUtility.ToJson(setting));
     }
 
     public static void GetLocation()
@@ -28,9 +26,7 @@ public static class SettingsSystem
         string path = Application.persistentDataPath + "/settings.ax";
         if (File.Exists(path))
         {
-            Setting set = JsonUtility.FromJson<Setting>(File.ReadAllText(path));
-
-            return set;
+            return JsonUtility.FromJson<Setting>(File.ReadAllText(path));
         }
         else
         {
