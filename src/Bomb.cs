@@ -30,7 +30,7 @@ public class Bomb : MonoBehaviour
 
     private void ParticleEffect()
     {
-        Instantiate(particle, transform.position, Quaternion.identity).GetComponent<OffScreenDestroyer>().SetColor(5);
+        Instantiate(particle, transform.position, Quaternion.identity).GetComponent<OffScreenDestroyer>().SetColor((int)CubeColors.Black);
     }
 
     private void Explode()

@@ -1,14 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Always uses palette entry 3, the colour slow-motion cubes need.
+/// Always uses yellow, the colour slow-motion cubes need.
 /// </summary>
 public class DropSlowMo : MonoBehaviour
 {
     void Start()
     {
-        Color color = new ColorList().colors[3];
+        Color color = new ColorList().colors[(int)CubeColors.Yellow];
         gameObject.GetComponent<MeshRenderer>().material.color = color;
-        gameObject.GetComponent<CubeCollisions>().SetColor(3);
+        gameObject.GetComponent<CubeCollisions>().SetColor((int)CubeColors.Yellow);
     }
 }

@@ -10,7 +10,7 @@ public class ExplodeMenu : MonoBehaviour
     public  void ParticleEffect()
     {
        var effect= Instantiate(particle, transform.position, Quaternion.identity);
-        // Always uses palette index 1 for the explosion colour.
-        effect.GetComponent<OffScreenDestroyer>().SetColor(1);
+        // Always uses green for the explosion colour.
+        effect.GetComponent<OffScreenDestroyer>().SetColor((int)CubeColors.Green);
     }
 }

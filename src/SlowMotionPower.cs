@@ -5,7 +5,7 @@ using UnityEngine.Rendering;
 using UnityEngine.Rendering.PostProcessing;
 
 /// <summary>
-/// Gives a colour-3 cube a 1-in-probability chance to trigger slow motion when destroyed.
+/// Gives a yellow cube a 1-in-probability chance to trigger slow motion when destroyed.
 /// </summary>
 public class SlowMotionPower : MonoBehaviour
 {
@@ -40,7 +40,7 @@ public class SlowMotionPower : MonoBehaviour
         else
         {
             // Colour is read in Start, so CubeCollisions must already hold its colour then.
-            if (color == 3)
+            if (color == (int)CubeColors.Yellow)
             {
                 // Random.Range with ints excludes the top value, so 10 gives a 1 in 10 chance.
                 if (Random.Range(0, probability) == 0)
