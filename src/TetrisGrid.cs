@@ -3,10 +3,6 @@ using UnityEngine;
 public class TetrisGrid : MonoBehaviour {
     public GameObject cube; //cube to spawn
     public bool isSpawned, wasTouched; //was Sawned on this object
-    /// <summary>
-    /// Each cell fills only once. The first "Cube"-tagged collider in its trigger is replaced by a
-    /// spawned cube that is registered in the manager's grid.
-    /// </summary>
     ContactFilter2D filter; //So rigidbody2D overlap collider do not colider with objects that uses TetrisControl script
 
     private void Start() {
@@ -33,6 +29,10 @@ public class TetrisGrid : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Each cell fills only once. The first "Cube"-tagged collider in its trigger is replaced by a
+    /// spawned cube that is registered in the manager's grid.
+    /// </summary>
     void OnTriggerStay2D(Collider2D collision) {
         if (collision != null) {
             if (isSpawned == false) //if hit us but not spawned yet
