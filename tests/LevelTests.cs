@@ -12,7 +12,7 @@ public class LevelTests
     [InlineData(1, "text Goal: Destroy 6 cubes")]
     [InlineData(2, "text Goal: Time to survive:")]
     [InlineData(3, "Level mode SurviveAndScore")]
-    public void L1_LevelStartsWithItsGoalAndTrack(int level, string expected)
+    public void LevelStartsWithItsGoalAndTrack(int level, string expected)
     {
         using var s = Session.AtLevel(level, 1);
         Assert.Contains($"[audio] {level} volume", s.Log);
@@ -23,7 +23,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L2_AFormSpawnsEveryRateAndTakesControl()
+    public void AFormSpawnsEveryRateAndTakesControl()
     {
         using var s = Session.AtLevel(1, 1);
         Assert.Empty(Controlled());
@@ -38,7 +38,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L3_KeysPushAndTurnTheControlledForm()
+    public void KeysPushAndTurnTheControlledForm()
     {
         using var s = Session.AtLevel(1, 1);
         s.Do("wait 3.1");
@@ -58,7 +58,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L4_ThreeTouchingSameColouredCubesVanish()
+    public void ThreeTouchingSameColouredCubesVanish()
     {
         using var s = Session.AtLevel(1, 1);
         Assert.True(s.WaitFor(() => s.Log.Contains("bam volume 0.8 pitch 0.7"), 20));
@@ -75,7 +75,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L4_AProbeOverTwoCubesStillFindsItsSameColouredNeighbour()
+    public void AProbeOverTwoCubesStillFindsItsSameColouredNeighbour()
     {
         using var s = Session.AtLevel(1, 1);
         var line = Object.Instantiate(Spawn.instance.forms[0], new Vector3(31, 5, 0), Quaternion.identity).GetComponent<CubeColorControl>();
@@ -90,7 +90,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L5_TKeyAddsComboAndPowerAndTheComboEndsWithItsBonus()
+    public void TKeyAddsComboAndPowerAndTheComboEndsWithItsBonus()
     {
         using var s = Session.AtLevel(2, 1);
         s.Do("press T", "press T");
@@ -128,7 +128,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L6_ReachingTheGoalWinsAndSavesTheHighScore()
+    public void ReachingTheGoalWinsAndSavesTheHighScore()
     {
         using var s = Session.AtLevel(1, 1);
         Assert.True(s.WaitFor(() => ScoreSystem.instance.GetScore() >= 6, 40));
@@ -147,7 +147,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L6_AHighScoreThatIsNotBeatenStays()
+    public void AHighScoreThatIsNotBeatenStays()
     {
         using var s = Session.AtLevel(1, 1);
         File.WriteAllText(Path.Combine(s.data, "1levelHighScore.ax"), "9999");
@@ -158,7 +158,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L6_TheHighScoreIsSavedUnderThePlayedLevel()
+    public void TheHighScoreIsSavedUnderThePlayedLevel()
     {
         using var s = Session.AtLevel(1, 1);
         s.Do("click PauseMenu.MainMenuAfterWin", "click PauseMenu.RestartScene", "wait 0.1");
@@ -169,7 +169,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L7_SurvivingTheCountdownWins()
+    public void SurvivingTheCountdownWins()
     {
         using var s = Session.AtLevel(2, 1);
         Assert.Contains("text Score: 10", s.Do("wait 10.1", "show"));
@@ -181,7 +181,7 @@ public class LevelTests
     [Theory]
     [InlineData(3f, true)]
     [InlineData(9999f, false)]
-    public void L8_APileInTheSpawnAreaLosesTheLevel(float loseTime, bool lost)
+    public void APileInTheSpawnAreaLosesTheLevel(float loseTime, bool lost)
     {
         using var s = Session.AtLevel(3, 5);
         GameRules.instance.loseTime = loseTime;
@@ -192,7 +192,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L9_PauseMenuPausesRestartsAndMovesOn()
+    public void PauseMenuPausesRestartsAndMovesOn()
     {
         using var s = Session.AtLevel(1, 1);
         string paused = s.Do("press Escape", "show");
@@ -217,7 +217,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L10_ASlowMotionCubeSlowsTheGameForTwoSeconds()
+    public void ASlowMotionCubeSlowsTheGameForTwoSeconds()
     {
         using var s = Session.AtLevel(2, 9);
         PowerManager.instance.slowMoProbability = 1;
@@ -236,7 +236,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L13_StickyCubesChainAndADetonatorClearsItsChain()
+    public void StickyCubesChainAndADetonatorClearsItsChain()
     {
         using var s = Session.AtLevel(3, 5);
         Assert.True(s.WaitFor(() => Session.All<Stick>().Any(k => k.chain != null && k.chain.Count > 0), 30));
@@ -250,7 +250,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L13_ABrokenJointPlaysItsEffect()
+    public void ABrokenJointPlaysItsEffect()
     {
         using var s = Session.AtLevel(1, 1);
         GameRules.instance.breakForce = 1f;
@@ -259,7 +259,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L14_ABombTouchingACubeExplodes()
+    public void ABombTouchingACubeExplodes()
     {
         using var s = Session.AtLevel(1, 2);
         Assert.True(s.WaitFor(() => Session.All<Bomb>().Any(b => b.GetComponent<Control>().enabled), 30));
@@ -272,7 +272,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L14_ABombTouchingTwoCubesExplodesOnceAndPushesThemAway()
+    public void ABombTouchingTwoCubesExplodesOnceAndPushesThemAway()
     {
         using var s = Session.AtLevel(1, 1);
         var left = Object.Instantiate(Spawn.instance.forms[5], new Vector3(30.05f, 5, 0), Quaternion.identity).GetComponent<Rigidbody2D>();
@@ -284,7 +284,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L15_EffectsScrollBurstLandAndGo()
+    public void EffectsScrollBurstLandAndGo()
     {
         using (var menu = new Session())
         {

@@ -20,14 +20,14 @@ public class LibraryTests
     }
 
     [Fact]
-    public void V1_DigitValidatorAcceptsDigitsOnly()
+    public void DigitValidatorAcceptsDigitsOnly()
     {
         var v = ScriptableObject.CreateInstance<TMP_DigitValidator>();
         Assert.Equal(("2024", 4), Type(v, "2a0-2 4"));
     }
 
     [Fact]
-    public void V2_PhoneValidatorFormatsTypedDigits()
+    public void PhoneValidatorFormatsTypedDigits()
     {
         var v = ScriptableObject.CreateInstance<TMP_PhoneNumberValidator>();
         Assert.Equal(("(123) 456-7890", 14), Type(v, "12x3456-7890"));
@@ -35,7 +35,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void P1_ProgressAndSettingsSaveLoadAndHighScoresOnlyRise()
+    public void ProgressAndSettingsSaveLoadAndHighScoresOnlyRise()
     {
         using var s = new Session();
         File.Delete(Path.Combine(s.data, "settings.ax"));

@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests
 {
     [Fact]
-    public void M1_MenuOpensWithSavedSettingsAndContinueOnlyForAPlayer()
+    public void MenuOpensWithSavedSettingsAndContinueOnlyForAPlayer()
     {
         using (var first = new Session())
         {
@@ -25,7 +25,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_NewGameSavesLevelOneAndLoadsItAfterTheFade()
+    public void NewGameSavesLevelOneAndLoadsItAfterTheFade()
     {
         using var s = new Session();
         string said = s.Do("click StartGame.NewGame");
@@ -42,7 +42,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_NewGameOverASaveAsksFirst()
+    public void NewGameOverASaveAsksFirst()
     {
         using var s = new Session("{\"curLevel\":3,\"score\":50}");
         s.Do("click StartGame.NewGame");
@@ -56,7 +56,7 @@ public class MenuTests
     [Theory]
     [InlineData(2, 2)]
     [InlineData(-1, 0)]
-    public void M3_ContinueLoadsTheSavedLevel(int saved, int scene)
+    public void ContinueLoadsTheSavedLevel(int saved, int scene)
     {
         using var s = new Session($"{{\"curLevel\":{saved},\"score\":0}}");
         s.Do("click StartGame.Continue", "wait 2");
@@ -64,7 +64,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_OptionsSetVolumesScreenAndApplySaves()
+    public void OptionsSetVolumesScreenAndApplySaves()
     {
         using var s = new Session();
         Assert.Contains("[audio] effectVolume volume 0.5", s.Do("click Options.SetEffectVolume 0.5"));
@@ -78,7 +78,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M5_QuitEndsTheProgram()
+    public void QuitEndsTheProgram()
     {
         using (var menu = new Session())
         {

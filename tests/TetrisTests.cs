@@ -16,7 +16,7 @@ public class TetrisTests
     }
 
     [Fact]
-    public void L11_FullPowerAndShiftStartTetrisMode()
+    public void FullPowerAndShiftStartTetrisMode()
     {
         using var s = InTetrisMode(6.2f);
         string screen = s.Show();
@@ -31,7 +31,7 @@ public class TetrisTests
     }
 
     [Fact]
-    public void L12_TetrisFormsMoveLandFillLinesAndEndTheMode()
+    public void TetrisFormsMoveLandFillLinesAndEndTheMode()
     {
         using var s = InTetrisMode(3.2f);
         var form = Playing().transform;
@@ -69,7 +69,7 @@ public class TetrisTests
     }
 
     [Fact]
-    public void L12_ABlockedRotationIsUndone()
+    public void ABlockedRotationIsUndone()
     {
         using var s = InTetrisMode(3.2f);
         var form = Playing().transform;
